@@ -36,10 +36,39 @@ namespace UnityEngine
 
         public RigidbodyConstraints2D constraints { get; set; }
 
+        private Vector2 bodyPosition;
+        private Vector2 syncedPosition;
+        private bool hasSynced;
+
+        /// <summary>
+        /// The body's own position: a script that moves the transform moves the body only at the next
+        /// physics step, as Unity syncs transforms; setting this moves both at once.
+        /// </summary>
         public Vector2 position
         {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
+            get
+            {
+                if (!hasSynced) SyncFromTransform();
+                return bodyPosition;
+            }
+            set
+            {
+                bodyPosition = value;
+                transform.position = new Vector3(value.x, value.y, transform.position.z);
+                syncedPosition = value;
+                hasSynced = true;
+            }
+        }
+
+        internal void SyncFromTransform()
+        {
+            Vector2 moved = transform.position;
+            if (!hasSynced || moved.x != syncedPosition.x || moved.y != syncedPosition.y)
+            {
+                bodyPosition = moved;
+                syncedPosition = moved;
+                hasSynced = true;
+            }
         }
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
@@ -203,6 +232,7 @@ namespace UnityEngine
             List<Rigidbody2D> bodies = Host.components.FindAll(c => c is Rigidbody2D && c.gameObject.activeInHierarchy).ConvertAll(c => (Rigidbody2D)c);
             foreach (Rigidbody2D body in bodies)
             {
+                body.SyncFromTransform();
                 body.grounded = false;
                 if (!body.isKinematic)
                 {
