@@ -78,11 +78,11 @@ public static class Scenes
         introPanel.SetActive(false);
 
         ClearPlayerPrefs settings = Make("Settings", 0f, 0f).AddComponent<ClearPlayerPrefs>();
-        foreach (string slider in new[] { "master", "music", "sfx" })
+        foreach (string slider in new[] { "Master", "Music", "SFX" })
         {
             Slider volume = Make(slider + " Volume", 0f, 0f, settings.transform).AddComponent<Slider>();
             volume.value = 0.5f;
-            Set(settings, slider + "Slider", volume);
+            Set(settings, slider.ToLowerInvariant() + "Slider", volume);
         }
 
         firstTimeStart.onClick.AddListener(() => introPanel.SetActive(true));
@@ -96,19 +96,19 @@ public static class Scenes
     }
 
     /// <summary>
-    /// One walk from left to right: the start checkpoint, a crate to push, the minion with a crate to
-    /// lift, a pressure plate and its platform, a free platform over a light box, a light cone, a
+    /// One walk from left to right: the start checkpoint, the minion with a crate to lift, a crate to
+    /// push onto a pressure plate and its platform, a free platform over a light box, a light cone, a
     /// raised lever and the wide light it puts out, a ledge, spikes, a checkpoint that calls the
     /// minion, and a balance scale over a pit. The floor's top is at y = 0.
     /// </summary>
     public static void Level()
     {
-        Ground("Floor", 30f, -2f, 68f, 4f);
-        Ground("Pit Floor", 66f, -3.5f, 4f, 1f);
-        Ground("Floor After Pit", 73f, -2f, 10f, 4f);
+        Ground("Floor", 33.5f, -2f, 75f, 4f);
+        Ground("Pit Floor", 73f, -3.5f, 4f, 1f);
+        Ground("Floor After Pit", 80f, -2f, 10f, 4f);
         Ground("Left Wall", -3.5f, 4f, 1f, 8f);
-        Ground("Right Wall", 78.5f, 4f, 1f, 8f);
-        Ground("Ledge", 51f, 0.75f, 4f, 1.5f);
+        Ground("Right Wall", 85.5f, 4f, 1f, 8f);
+        Ground("Ledge", 51f, 1.25f, 4f, 2.5f);
 
         GameObject camera = Make("Main Camera", 0f, 0.6f);
         camera.transform.position = new Vector3(0f, 0.6f, -10f);
@@ -143,9 +143,9 @@ public static class Scenes
         player.OnPlayerDeath.AddListener(respawn.RespawnCharacter);
         Indicator(vampire, 1f);
 
-        Crate("Crate A", 4f, 0.5f);
+        Crate("Crate A", 13f, 0.5f);
 
-        GameObject minionObject = Make("Minion", 9f, 0.62f);
+        GameObject minionObject = Make("Minion", 4f, 0.62f);
         minionObject.layer = LayerMask.NameToLayer("FatMinion");
         minionObject.transform.localScale = new Vector3(0.4f, 0.4f, 1f);
         Body(minionObject, 14f, RigidbodyConstraints2D.FreezeRotation);
@@ -164,9 +164,8 @@ public static class Scenes
         minion.OnMinionDeath.AddListener(minion.StopAllMovement);
         Indicator(minionObject, 2.5f);
 
-        Crate("Crate B", 11f, 0.5f);
+        Crate("Crate B", 6f, 0.5f);
 
-        Crate("Crate C", 14f, 0.5f);
         GameObject plate = Make("Pressure Plate", 16f, 0.1f);
         Box(plate, 1.5f, 0.2f, true);
         plate.AddComponent<SpriteRenderer>().color = Color.black;
@@ -223,19 +222,19 @@ public static class Scenes
         Set(lever, "lightToDisable", wideLight);
         Set(lever, "leverActivated", new Sprite { name = "LeverOn" });
 
-        GameObject spikes = Make("Spikes", 57f, 0.2f);
+        GameObject spikes = Make("Spikes", 64f, 0.2f);
         spikes.layer = LayerMask.NameToLayer("SpikeHazard");
         Box(spikes, 2f, 0.4f, true);
         spikes.AddComponent<SpikeHazard>();
 
         GameObject firstCheckpoint = Checkpoint("Checkpoint 1", 0f);
-        GameObject secondCheckpoint = Checkpoint("Checkpoint 2", 61f);
+        GameObject secondCheckpoint = Checkpoint("Checkpoint 2", 68f);
         Checkpoint callsMinion = secondCheckpoint.GetComponent<Checkpoint>();
         Set(callsMinion, "doesMinionTeleport", true);
         Set(callsMinion, "minionTeleportOffset", new Vector2(-1.5f, 0.02f));
         Set(callsMinion, "minionToTeleport", minionObject);
 
-        BalanceScale(66f, 1.15f);
+        BalanceScale(73f, 1.15f);
 
         CharacterSwap characterSwap = gameManager.AddComponent<CharacterSwap>();
         characterSwap.possibleCharacters = new List<Transform> { vampire.transform, minionObject.transform };

@@ -1,0 +1,124 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class VampireTests : Play
+{
+    private static Rigidbody2D Body => Get<Rigidbody2D>("MainCharacter");
+
+    [Fact]
+    public void VampireWalksWhereTheStickPointsAndStopsOnRelease()
+    {
+        Start(1);
+        Stick(-100f);
+        Frames(70);
+        Assert.Equal(0f, At("MainCharacter").x);
+        float fastest = 0f;
+        for (int i = 0; i < 25; i++)
+        {
+            Frames(1);
+            fastest = Math.Max(fastest, Math.Abs(Body.velocity.x));
+        }
+        Assert.True(At("MainCharacter").x < -1f);
+        Assert.True(Named("MainCharacter").transform.localScale.x < 0f);
+        Assert.True(Get<Animator>("MainCharacter").GetBool("isWalking"));
+        Assert.True(Vampire.isOnGround);
+        Assert.Equal(0.6f, At("MainCharacter").y, 2);
+        Assert.InRange(fastest, Vampire.maxHorizontalVelocity - 1f, Vampire.maxHorizontalVelocity + Vampire.thrust / Body.mass * Time.fixedDeltaTime);
+
+        Release();
+        Frames(30);
+        Assert.Equal(0f, Body.velocity.x);
+        Assert.False(Get<Animator>("MainCharacter").GetBool("isWalking"));
+    }
+
+    [Fact]
+    public void JumpRisesOnceAndLandsWithCoyoteTimeAfterALedge()
+    {
+        Level();
+        Tap("Button - Jump");
+        float top = 0f;
+        for (int i = 0; i < 60; i++)
+        {
+            Frames(1);
+            top = Math.Max(top, At("MainCharacter").y);
+            if (i == 10) Tap("Button - Jump");
+        }
+        Assert.InRange(top, 2.5f, 4f);
+        Assert.Equal(0.6f, At("MainCharacter").y, 2);
+        Assert.True(Vampire.isOnGround);
+
+        foreach (int late in new[] { 0, 11 })
+        {
+            Place("MainCharacter", 52.4f, 3.1f);
+            Stick(100f);
+            for (int i = 0; i < 40 && (i < 2 || Vampire.isOnGround); i++)
+            {
+                Frames(1);
+            }
+            Release();
+            Frames(late);
+            Tap("Button - Jump");
+            Frames(2);
+            Assert.Equal(late == 0, Body.velocity.y > 0f);
+            Frames(60);
+        }
+    }
+
+    [Fact]
+    public void BatDashFliesItsDistanceStopsAtWallsAndWaitsItsDelay()
+    {
+        Level();
+        Stick(-100f);
+        Frames(1);
+        Release();
+        Frames(30);
+        Tap("Button - Dash");
+        Frames(3);
+        Assert.Equal("Bat", Vampire.tag);
+        Assert.Equal(0f, Body.gravityScale);
+        Frames(20);
+        Assert.Equal("Character", Vampire.tag);
+        Assert.Equal(-2.6f, At("MainCharacter").x, 1);
+
+        Place("MainCharacter", 8f, 4f);
+        Frames(1);
+        Tap("Button - Dash");
+        Frames(10);
+        Assert.Equal(8f, At("MainCharacter").x, 1);
+
+        Frames(150);
+        Place("MainCharacter", 8f, 4f);
+        Frames(1);
+        Tap("Button - Dash");
+        Frames(3);
+        float height = At("MainCharacter").y;
+        Frames(12);
+        Assert.Equal(height, At("MainCharacter").y);
+        Frames(15);
+        Assert.InRange(Math.Abs(At("MainCharacter").x - 8f), 5f, 5.5f);
+        Assert.Equal(6f, Body.gravityScale);
+    }
+
+    [Fact]
+    public void CratesMoveOnlyAfterThePushDelay()
+    {
+        Level();
+        Bite();
+        Tap("Button - Swap");
+        Stick(100f);
+        Frames(20);
+        Assert.Equal(6f, At("Crate B").x, 3);
+        Frames(40);
+        Assert.True(At("Crate B").x > 6.2f);
+
+        Release();
+        Tap("Button - Swap");
+        Place("MainCharacter", 11.5f, 0.6f);
+        Stick(100f);
+        Frames(20);
+        Assert.Equal(13f, At("Crate A").x, 3);
+        Frames(30);
+        Assert.True(At("Crate A").x > 13.2f);
+    }
+}
