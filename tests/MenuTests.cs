@@ -26,13 +26,13 @@ public class MenuTests : Play
         Assert.False(Shown("Button - First Time Start"));
         Assert.True(Shown("Button - Start"));
 
-        Start(0, ("levelReached", 1), ("hasLevelTransitioned", 1));
+        Start(0, ("hasIntroAlreadyBeenPlayed", 2), ("levelReached", 1), ("hasLevelTransitioned", 1));
         Frames(1);
         Assert.True(Shown("Level Select Screen"));
         Assert.False(Shown("Menu Screen"));
         Assert.Equal(0, PlayerPrefs.GetInt("hasLevelTransitioned"));
 
-        Start(0, ("levelReached", 4));
+        Start(0, ("hasIntroAlreadyBeenPlayed", 2), ("levelReached", 4));
         Frames(1);
         Assert.Equal(1, PlayerPrefs.GetInt("hasFinishedGame"));
         Assert.True(Shown("Menu Screen"));
