@@ -92,12 +92,13 @@ public abstract class Play : IDisposable
     /// <summary>
     /// A piece of Ground-layer wall or ceiling.
     /// </summary>
-    protected static void Block(float x, float y, float width, float height)
+    protected static GameObject Block(float x, float y, float width, float height)
     {
         GameObject block = new GameObject("Block");
         block.layer = LayerMask.NameToLayer("Ground");
         block.transform.position = new Vector3(x, y, 0f);
         block.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
+        return block;
     }
 
     /// <summary>
