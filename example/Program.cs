@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -17,34 +18,52 @@ public static class Program
         string line;
         while (!Host.hasQuit && (line = Console.ReadLine()) != null)
         {
-            string[] words = line.Trim().Split(' ', 2);
-            string argument = words.Length > 1 ? words[1].Trim() : "";
-            switch (words[0])
+            try
             {
-                case "tap":
-                    Button button = Find(argument)?.GetComponent<Button>();
-                    if (button == null) Console.WriteLine("No button named " + argument);
-                    else button.OnPointerClick(new PointerEventData());
-                    break;
-                case "stick":
-                case "release":
-                    Joystick joystick = Find("Joystick")?.GetComponent<Joystick>();
-                    if (joystick == null) Console.WriteLine("No joystick in this scene");
-                    else if (words[0] == "release") ((IPointerUpHandler)joystick).OnPointerUp(new PointerEventData());
-                    else ((IDragHandler)joystick).OnDrag(new PointerEventData { position = (Vector2)joystick.transform.position + new Vector2(float.Parse(argument), 0f) });
-                    break;
-                case "wait":
-                    Host.RunFrames(int.Parse(argument));
-                    break;
-                case "show":
-                    Show(argument);
-                    break;
-                case "":
-                    break;
-                default:
-                    Console.WriteLine("Commands: tap NAME, stick DX, release, wait FRAMES, show NAME");
-                    break;
+                Run(line.Trim());
             }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+            }
+        }
+
+        // The end of input closes the game, which saves its preferences as quitting does.
+        Application.Quit();
+    }
+
+    /// <summary>
+    /// One typed command; an exception that the game throws is printed, as Unity logs it.
+    /// </summary>
+    private static void Run(string line)
+    {
+        string[] words = line.Split(' ', 2);
+        string argument = words.Length > 1 ? words[1].Trim() : "";
+        switch (words[0])
+        {
+            case "tap":
+                Button button = Find(argument)?.GetComponent<Button>();
+                if (button == null) Console.WriteLine("No button named " + argument);
+                else button.OnPointerClick(new PointerEventData());
+                break;
+            case "stick":
+            case "release":
+                Joystick joystick = Find("Joystick")?.GetComponent<Joystick>();
+                if (joystick == null) Console.WriteLine("No joystick in this scene");
+                else if (words[0] == "release") ((IPointerUpHandler)joystick).OnPointerUp(new PointerEventData());
+                else ((IDragHandler)joystick).OnDrag(new PointerEventData { position = (Vector2)joystick.transform.position + new Vector2(float.Parse(argument, CultureInfo.InvariantCulture), 0f) });
+                break;
+            case "wait":
+                Host.RunFrames(int.Parse(argument, CultureInfo.InvariantCulture));
+                break;
+            case "show":
+                Show(argument);
+                break;
+            case "":
+                break;
+            default:
+                Console.WriteLine("Commands: tap NAME, stick DX, release, wait FRAMES, show NAME");
+                break;
         }
     }
 

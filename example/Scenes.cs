@@ -188,12 +188,12 @@ public static class Scenes
         LightHazardCone cone = Make("Light Cone", 34f, 6f).AddComponent<LightHazardCone>();
         Set(cone, "leftTrapezoidRayPositionOffset", new Vector2(-0.5f, 0f));
         Set(cone, "rightTrapezoidRayPositionOffset", new Vector2(0.5f, 0f));
-        Set(cone, "centerRightRotAngle", 15f);
-        Set(cone, "centerLeftRotAngle", -15f);
-        Set(cone, "endRightRotAngle", 20f);
-        Set(cone, "endLeftRotAngle", -20f);
-        Set(cone, "endDiagonalRightToLeftAngle", -10f);
-        Set(cone, "endDiagonalLeftToRightAngle", 10f);
+        Set(cone, "centerRightRotAngle", 10f);
+        Set(cone, "centerLeftRotAngle", -10f);
+        Set(cone, "endRightRotAngle", 12f);
+        Set(cone, "endLeftRotAngle", -12f);
+        Set(cone, "endDiagonalRightToLeftAngle", -6f);
+        Set(cone, "endDiagonalLeftToRightAngle", 6f);
 
         GameObject wideLight = Make("Wide Light", 44f, 6f);
         LightHazardConeWide wide = wideLight.AddComponent<LightHazardConeWide>();
