@@ -72,12 +72,7 @@ public class HazardTests : Play
     public void LaterCheckpointTakesOverAndCallsTheMinionWithoutItsCrate()
     {
         Level();
-        Bite();
-        Tap("Button - Swap");
-        Stick(100f);
-        Frames(10);
-        Release();
-        Frames(5);
+        MinionAtCrate();
         Tap("Button - Ability");
         Frames(20);
         Assert.Same(Named("Minion").transform, Named("Crate B").transform.parent);
@@ -97,9 +92,12 @@ public class HazardTests : Play
         Assert.Equal(LayerMask.NameToLayer("BoxBeforeLifted"), Named("Crate B").layer);
         Assert.Equal(new Vector2(2f, 3.1f), Get<BoxCollider2D>("Minion").size);
 
+        Place("Minion", 60f, 0.62f);
         Place("MainCharacter", 34f, 0.6f);
         Frames(60);
         Assert.Equal(At("Checkpoint 2"), At("MainCharacter"));
+        Assert.Equal(60f, At("Minion").x, 2);
+        Assert.Equal(1, Count("[sound] checkpointfire"));
     }
 
     [Fact]

@@ -36,6 +36,12 @@ public class MenuTests : Play
         Frames(1);
         Assert.Equal(1, PlayerPrefs.GetInt("hasFinishedGame"));
         Assert.True(Shown("Menu Screen"));
+        Assert.False(Shown("Level Select Screen"));
+
+        Application.Quit();
+        Start(0);
+        Frames(1);
+        Assert.True(Shown("Level Select Screen"));
     }
 
     [Fact]
@@ -94,11 +100,27 @@ public class MenuTests : Play
         }
         Assert.Equal(1f, last);
         Assert.NotNull(Named("MainCharacter"));
+        Assert.Null(Named("MainMenu"));
 
         Tap("Button - Menu");
         Frames(1);
         Assert.NotNull(Named("MainMenu"));
         Assert.Null(Named("MainCharacter"));
+    }
+
+    [Fact]
+    public void LevelMissingFromTheBuildLeavesTheMenuRunning()
+    {
+        Start(0, ("hasIntroAlreadyBeenPlayed", 2), ("levelReached", 2));
+        Frames(60);
+        Tap("Button - Start");
+        Tap("Button - Level 2");
+        Frames(5);
+        Assert.Contains("build index 2 couldn't be loaded", output.ToString());
+        Assert.NotNull(Named("MainMenu"));
+        Tap("Button - Level 1");
+        Frames(5);
+        Assert.NotNull(Named("MainCharacter"));
     }
 
     [Fact]

@@ -87,12 +87,7 @@ public class MinionTests : Play
     public void MinionLiftsAndDropsCratesWhereThereIsRoom()
     {
         Level();
-        Bite();
-        Tap("Button - Swap");
-        Stick(100f);
-        Frames(10);
-        Release();
-        Frames(5);
+        MinionAtCrate();
         Transform crate = Named("Crate B").transform;
         Transform minion = Named("Minion").transform;
         BoxCollider2D collider = Get<BoxCollider2D>("Minion");
@@ -105,6 +100,7 @@ public class MinionTests : Play
         Frames(1);
         Tap("Button - Ability");
         Assert.Same(minion, crate.parent);
+        Assert.InRange(Pitch("liftcrate"), 0.8f, 1.2f);
         Assert.True(crate.GetComponent<Rigidbody2D>().isKinematic);
         Assert.Equal(LayerMask.NameToLayer("BoxAfterLifted"), crate.gameObject.layer);
         Assert.Equal(new Vector2(2.35f, 6.3f), collider.size);

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -115,14 +114,27 @@ public abstract class Play : IDisposable
         Frames(20);
     }
 
-    protected static object Field(object target, string name)
+    /// <summary>
+    /// Makes the minion an ally, swaps to it and walks it up to Crate B.
+    /// </summary>
+    protected static void MinionAtCrate()
     {
-        for (Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (field != null) return field.GetValue(target);
-        }
-        throw new MissingFieldException(name);
+        Bite();
+        Tap("Button - Swap");
+        Stick(100f);
+        Frames(10);
+        Release();
+        Frames(5);
+    }
+
+    /// <summary>
+    /// The pitch the sound last played at.
+    /// </summary>
+    protected float Pitch(string sound)
+    {
+        string all = output.ToString();
+        int at = all.LastIndexOf("[sound] " + sound + " at pitch ") + sound.Length + 18;
+        return float.Parse(all.Substring(at, 4), System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>

@@ -33,6 +33,19 @@ public class VampireTests : Play
     }
 
     [Fact]
+    public void StickThrustFollowsTheOffsetUpToItsRadius()
+    {
+        Start(1);
+        Joystick joystick = Get<Joystick>("Joystick");
+        Stick(50f);
+        Assert.Equal(0.5f, joystick.thrust);
+        Stick(-250f);
+        Assert.Equal(-1f, joystick.thrust);
+        Release();
+        Assert.Equal(0f, joystick.thrust);
+    }
+
+    [Fact]
     public void JumpRisesOnceAndLandsWithCoyoteTimeAfterALedge()
     {
         Level();
@@ -45,6 +58,8 @@ public class VampireTests : Play
             if (i == 10) Tap("Button - Jump");
         }
         Assert.InRange(top, 2.5f, 4f);
+        Assert.Equal(1, Count("[sound] jump"));
+        Assert.InRange(Pitch("jump"), 0.9f, 1.1f);
         Assert.Equal(0.6f, At("MainCharacter").y, 2);
         Assert.True(Vampire.isOnGround);
 
