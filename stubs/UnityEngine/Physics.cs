@@ -247,21 +247,21 @@ namespace UnityEngine
             }
 
             List<Collider2D> solids = Colliders().FindAll(c => !c.isTrigger);
+            List<Rigidbody2D> dynamicBodies = bodies.FindAll(b => !b.isKinematic);
+            List<List<Collider2D>> ownColliders = dynamicBodies.ConvertAll(b => solids.FindAll(c => c.body == b));
             for (int pass = 0; pass < 4; pass++)
             {
-                foreach (Rigidbody2D body in bodies)
+                for (int i = 0; i < dynamicBodies.Count; i++)
                 {
-                    if (!body.isKinematic)
+                    Rigidbody2D body = dynamicBodies[i];
+                    foreach (Collider2D own in ownColliders[i])
                     {
-                        foreach (Collider2D own in solids.FindAll(c => c.body == body))
+                        foreach (Collider2D other in solids)
                         {
-                            foreach (Collider2D other in solids)
+                            // A collider in the body's own hierarchy is either its own or carried.
+                            if (!other.transform.IsInHierarchyOf(body.transform) && !body.transform.IsInHierarchyOf(other.transform))
                             {
-                                if (other.body != body && !other.transform.IsInHierarchyOf(body.transform)
-                                    && !body.transform.IsInHierarchyOf(other.transform))
-                                {
-                                    PushOut(body, own, other);
-                                }
+                                PushOut(body, own, other);
                             }
                         }
                     }
@@ -338,6 +338,7 @@ namespace UnityEngine
         private static void SendTriggerMessages()
         {
             List<Collider2D> all = Colliders();
+            List<Rigidbody2D> owners = all.ConvertAll(c => c.body);
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             List<(Collider2D, Collider2D)> ordered = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Count; i++)
@@ -346,7 +347,7 @@ namespace UnityEngine
                 {
                     Collider2D a = all[i];
                     Collider2D b = all[j];
-                    if ((a.isTrigger || b.isTrigger) && a.body != b.body && a.Bounds.Overlaps(b.Bounds))
+                    if ((a.isTrigger || b.isTrigger) && owners[i] != owners[j] && a.Bounds.Overlaps(b.Bounds))
                     {
                         now.Add((a, b));
                         ordered.Add((a, b));
