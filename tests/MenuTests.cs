@@ -11,11 +11,12 @@ public class MenuTests : Play
     public void MainMenuFollowsSavedProgress()
     {
         Start(0);
-        Frames(1);
+        Tap("Button - Start");
+        Assert.False(Shown("Level Select Screen"));
         Assert.True(Shown("Button - First Time Start"));
         Assert.False(Shown("Button - Start"));
         Assert.False(Get<Button>("Button - Exit").interactable);
-        Frames(13);
+        Frames(14);
         Assert.True(Get<Button>("Button - Exit").interactable);
         Assert.False(Get<Button>("Button - Level 1").interactable);
         Frames(40);
@@ -99,6 +100,7 @@ public class MenuTests : Play
             Frames(1);
         }
         Assert.Equal(1f, last);
+        Tap("Button - Dash");
         Assert.NotNull(Named("MainCharacter"));
         Assert.Null(Named("MainMenu"));
 
