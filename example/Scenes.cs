@@ -145,7 +145,7 @@ public static class Scenes
 
         Crate("Crate A", 13f, 0.5f);
 
-        GameObject minionObject = Make("Minion", 4f, 0.62f);
+        GameObject minionObject = Make("Minion", 8f, 0.62f);
         minionObject.layer = LayerMask.NameToLayer("FatMinion");
         minionObject.transform.localScale = new Vector3(0.4f, 0.4f, 1f);
         Body(minionObject, 14f, RigidbodyConstraints2D.FreezeRotation);
@@ -164,7 +164,7 @@ public static class Scenes
         minion.OnMinionDeath.AddListener(minion.StopAllMovement);
         Indicator(minionObject, 2.5f);
 
-        Crate("Crate B", 6f, 0.5f);
+        Crate("Crate B", 10f, 0.5f);
 
         GameObject plate = Make("Pressure Plate", 16f, 0.1f);
         Box(plate, 1.5f, 0.2f, true);

@@ -18,7 +18,7 @@ public class PuzzleTests : Play
         Assert.Equal(Color.gray, plate.GetComponent<SpriteRenderer>().color);
         Place("Minion", 16.6f, 0.62f);
         Frames(2);
-        Place("Minion", 9f, 0.62f);
+        Place("Minion", 8f, 0.62f);
         Frames(2);
         Assert.Equal(0.5f, plate.localScale.y);
         x = At("Plate Platform").x;

@@ -84,35 +84,34 @@ public class VampireTests : Play
     public void BatDashFliesItsDistanceStopsAtWallsAndWaitsItsDelay()
     {
         Level();
-        Stick(-100f);
-        Frames(1);
-        Release();
-        Frames(30);
+        float x = At("MainCharacter").x;
         Tap("Button - Dash");
         Frames(3);
         Assert.Equal("Bat", Vampire.tag);
         Assert.Equal(0f, Body.gravityScale);
-        Frames(20);
-        Assert.Equal("Character", Vampire.tag);
-        Assert.Equal(-2.6f, At("MainCharacter").x, 1);
-
-        Place("MainCharacter", 8f, 4f);
-        Frames(1);
-        Tap("Button - Dash");
-        Frames(10);
-        Assert.Equal(8f, At("MainCharacter").x, 1);
-
-        Frames(150);
-        Place("MainCharacter", 8f, 4f);
-        Frames(1);
-        Tap("Button - Dash");
-        Frames(3);
         float height = At("MainCharacter").y;
         Frames(12);
         Assert.Equal(height, At("MainCharacter").y);
         Frames(15);
-        Assert.InRange(Math.Abs(At("MainCharacter").x - 8f), 5f, 5.5f);
+        Assert.Equal("Character", Vampire.tag);
         Assert.Equal(6f, Body.gravityScale);
+        Assert.InRange(At("MainCharacter").x - x, 5f, 5.5f);
+
+        x = At("MainCharacter").x;
+        Tap("Button - Dash");
+        Frames(10);
+        Assert.Equal(x, At("MainCharacter").x, 1);
+
+        Frames(150);
+        Stick(-100f);
+        Frames(1);
+        Release();
+        Place("MainCharacter", 1f, 0.6f);
+        Frames(30);
+        Tap("Button - Dash");
+        Frames(25);
+        Assert.Equal("Character", Vampire.tag);
+        Assert.Equal(-2.6f, At("MainCharacter").x, 1);
     }
 
     [Fact]
@@ -123,12 +122,14 @@ public class VampireTests : Play
         Tap("Button - Swap");
         Stick(100f);
         Frames(20);
-        Assert.Equal(6f, At("Crate B").x, 3);
+        Assert.Equal(10f, At("Crate B").x, 3);
         Frames(40);
-        Assert.True(At("Crate B").x > 6.2f);
+        Assert.True(At("Crate B").x > 10.2f);
 
         Release();
         Tap("Button - Swap");
+        Place("Minion", 8f, 0.62f);
+        Place("Crate B", 10f, 0.5f);
         Place("MainCharacter", 11.5f, 0.6f);
         Stick(100f);
         Frames(20);
