@@ -89,10 +89,7 @@ public class VampireTests : Play
         Frames(3);
         Assert.Equal("Bat", Vampire.tag);
         Assert.Equal(0f, Body.gravityScale);
-        float height = At("MainCharacter").y;
-        Frames(12);
-        Assert.Equal(height, At("MainCharacter").y);
-        Frames(15);
+        Frames(27);
         Assert.Equal("Character", Vampire.tag);
         Assert.Equal(6f, Body.gravityScale);
         Assert.InRange(At("MainCharacter").x - x, 5f, 5.5f);
@@ -106,10 +103,14 @@ public class VampireTests : Play
         Stick(-100f);
         Frames(1);
         Release();
-        Place("MainCharacter", 1f, 0.6f);
-        Frames(30);
+        Place("MainCharacter", 1f, 4f);
+        Frames(1);
         Tap("Button - Dash");
-        Frames(25);
+        Frames(3);
+        float height = At("MainCharacter").y;
+        Frames(12);
+        Assert.Equal(height, At("MainCharacter").y);
+        Frames(10);
         Assert.Equal("Character", Vampire.tag);
         Assert.Equal(-2.6f, At("MainCharacter").x, 1);
     }
