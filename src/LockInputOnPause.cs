@@ -6,12 +6,18 @@ public class LockInputOnPause : MonoBehaviour
     [SerializeField] private PlayerController player;
     [SerializeField] private MinionController minion;
     [SerializeField] private CharacterSwap charSwap;
+    private bool wasPlayerAlive;
+    private bool wasMinionAlive;
+    private bool couldSwapCharacters;
     
     public void PauseMenuActivated()
     {
         isPaused = true; 
-        // Pausing reuses isAlive to stop input. Unpausing sets it to true whatever it was before
-        // the pause.
+        // Pausing reuses isAlive to stop input. Unpausing gives back what was on before the pause;
+        // what was off stays off until its own death, spawn or animation turns it back on.
+        wasPlayerAlive = player.isAlive;
+        wasMinionAlive = minion.isAlive;
+        couldSwapCharacters = charSwap.canSwapCharacters;
         player.isAlive = false;
         minion.isAlive = false;
         charSwap.canSwapCharacters = false;
@@ -20,8 +26,8 @@ public class LockInputOnPause : MonoBehaviour
     public void PauseMenuDeactivated()
     {
         isPaused = false; 
-        player.isAlive = true;
-        minion.isAlive = true;
-        charSwap.canSwapCharacters = true;
+        player.isAlive |= wasPlayerAlive;
+        minion.isAlive |= wasMinionAlive;
+        charSwap.canSwapCharacters |= couldSwapCharacters;
     }
 }

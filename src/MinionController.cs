@@ -281,7 +281,7 @@ public class MinionController : MonoBehaviour
 
     /// <summary>
     /// Drop takes priority over lift: a crate found among the children is dropped and the method
-    /// returns, so one press never does both.
+    /// returns, so one press never does both. A minion still holding a crate lifts no other.
     /// </summary>
     public void ButtonClickAbility()
     {
@@ -304,7 +304,7 @@ public class MinionController : MonoBehaviour
                 }
             }
 
-            if (boxAtFront && !isCeilingTooLowToLiftBox)
+            if (boxAtFront && !isCeilingTooLowToLiftBox && !transform.GetComponentInChildren<MoveableBox>())
             {
                 StartCoroutine(LiftBox());
             }
@@ -332,6 +332,7 @@ public class MinionController : MonoBehaviour
             anmtr.SetBool("isJumpingRise", false);
             anmtr.SetBool("isJumpingFall", false);
             isJumpSoundPlaying = false;
+            coyoteJumpTimer = 0f;
         }
         else
         {

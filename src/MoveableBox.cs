@@ -39,9 +39,12 @@ public class MoveableBox : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        // Leaving any trigger releases the Y freeze and forgets the platform.
+        // Leaving any trigger releases the Y freeze; only leaving the platform forgets it.
         rgbd2D.constraints &= ~RigidbodyConstraints2D.FreezePositionY;
 
-        movingPlatformUnderneath = null;
+        if (collision.gameObject == movingPlatformUnderneath)
+        {
+            movingPlatformUnderneath = null;
+        }
     }
 }

@@ -237,6 +237,7 @@ public class PlayerController : MonoBehaviour
             anmtr.SetBool("isJumpingRise", false);
             anmtr.SetBool("isJumpingFall", false);
             isJumpSoundPlaying = false;
+            coyoteJumpTimer = 0f;
         } else
         {
             if (wasOnGroundLastFrame)

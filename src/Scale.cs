@@ -73,9 +73,9 @@ public class Scale : MonoBehaviour
     /// <summary>
     /// Places both plates at the ends of the bar at the same height. This shared height is what
     /// ScalePlate's clamp on the other plate relies on. The hanging length is passed on as each
-    /// plate's travel limit.
+    /// plate's travel limit. Awake, so the plates' Start reads the height set here.
     /// </summary>
-    void Start()
+    void Awake()
     {
         leftScalePlate.position = new Vector3(transform.position.x - horizontalLineLength * 0.5f, transform.position.y - childHangingLength, 0f);
         leftScalePlate.GetComponent<ScalePlate>().defaultPlateHangingDistance = childHangingLength;
@@ -99,7 +99,7 @@ public class Scale : MonoBehaviour
         leftVerticalLineRenderer = transform.Find("Pulley/PulleyLeft").GetComponent<LineRenderer>();
         rightVerticalLineRenderer = transform.Find("Pulley/PulleyRight").GetComponent<LineRenderer>();
 
-        // Cached once, so Update draws from where the pulleys were at Start.
+        // Cached once, so Update draws from where the pulleys were at Awake.
         leftVerticalStartPos = transform.Find("Pulley/PulleyLeft/LineRenderStartVertical").position;
         rightVerticalStartPos = transform.Find("Pulley/PulleyRight/LineRenderStartVertical").position;
     }

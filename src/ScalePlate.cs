@@ -8,7 +8,7 @@ using UnityEngine;
 public class ScalePlate : MonoBehaviour
 {
     [HideInInspector]
-    public float defaultPlateHangingDistance = -1f; //Set by Scale on Start
+    public float defaultPlateHangingDistance = -1f; //Set by Scale on Awake
 
     public Transform otherScalePlate;
 
@@ -19,6 +19,8 @@ public class ScalePlate : MonoBehaviour
     public float weightOnTop = 0f;
 
     private List<GameObject> objectsOnTop = new List<GameObject>();
+
+    private List<Collider2D> collidersOnTop = new List<Collider2D>();
 
     //For have not been lifted boxes, and boxes wholly on plate but raised by ground floor
     private int bottomCheckLayerMask;
@@ -90,6 +92,7 @@ public class ScalePlate : MonoBehaviour
     //objects added and weighst calculated
     private void OnTriggerEnter2D(Collider2D collision)
     {
+        collidersOnTop.Add(collision);
         // Each CommonObjectSettings is counted once. The list stops objects with several
         // colliders, or repeated enters, from adding their weight twice.
         foreach (CommonObjectSettings item in collision.gameObject.GetComponentsInChildren<CommonObjectSettings>())
@@ -110,10 +113,12 @@ public class ScalePlate : MonoBehaviour
     //objects removed and weights subtracted
     private void OnTriggerExit2D(Collider2D collision)
     {
-        // Weight is only subtracted for objects that were counted on enter.
+        // Weight is only subtracted for objects that were counted on enter, once none of the
+        // colliders that carry them is left on the plate.
+        collidersOnTop.Remove(collision);
         foreach (CommonObjectSettings item in collision.gameObject.GetComponentsInChildren<CommonObjectSettings>())
         {
-            if (objectsOnTop.Contains(item.gameObject))
+            if (objectsOnTop.Contains(item.gameObject) && !collidersOnTop.Exists(c => item.transform.IsChildOf(c.transform)))
             {
                 objectsOnTop.Remove(item.gameObject);
                 weightOnTop -= item.weightOfThisObject;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 //So we can get the ~lowest point objects have been placed too (after movement from scale) to see if movement is obstructed
@@ -11,18 +12,22 @@ public class ScalePlateBottomCheck : MonoBehaviour //attached to child of EMPTY 
 {
     public ScalePlate scalePlate;
 
+    private List<Collider2D> collidersInside = new List<Collider2D>();
+
     /// <summary>
-    /// Only the most recently entered collider is kept.
+    /// The plate is given the most recently entered collider that is still inside.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D collision)
     {
         Debug.Log("ScalePlate OnTriggerEnter2D called");
+        collidersInside.Add(collision);
         scalePlate.bottomCheckCollider = collision;
     }
     private void OnTriggerExit2D(Collider2D collision)
     {
         Debug.Log("ScalePlate OnTriggerExit2D called");
-        // Any exit clears it, even if another collider is still overlapping.
-        scalePlate.bottomCheckCollider = null;
+        // Cleared only once no collider is left overlapping.
+        collidersInside.Remove(collision);
+        scalePlate.bottomCheckCollider = collidersInside.Count > 0 ? collidersInside[collidersInside.Count - 1] : null;
     }
 }

@@ -109,10 +109,13 @@ public class MinionTests : Play
 
         Vector2 drop = minion.Find("DropBoxCenterPos").position;
         GameObject wall = Block(drop.x, drop.y, 0.5f, 0.5f);
+        Place("Crate A", drop.x + 0.05f, drop.y + 0.75f);
         Frames(1);
         Tap("Button - Ability");
         Assert.Same(minion, crate.parent);
+        Assert.Null(Named("Crate A").transform.parent);
         wall.SetActive(false);
+        Place("Crate A", 13f, 0.5f);
         Frames(1);
         Tap("Button - Ability");
         Assert.Null(crate.parent);

@@ -52,6 +52,9 @@ public class PuzzleTests : Play
             Assert.Equal(y, At("Free Platform").y, 3);
             Assert.Equal(y + 0.6f, At("Crate D").y, 3);
         }
+
+        Frames(1000);
+        Assert.Equal(At("Free Platform").y + 0.6f, At("Crate D").y, 3);
     }
 
     [Fact]
@@ -69,22 +72,32 @@ public class PuzzleTests : Play
         Frames(2);
         Assert.Equal(0f, left.GetComponent<ScalePlate>().weightOnTop);
 
-        Place("Crate B", 72f, -0.9f);
-        Place("Crate A", 72f, 0.5f);
+        Place("Crate B", 71.5f, -0.9f);
+        Place("Crate A", 72.5f, -0.9f);
+        Place("Minion", 72f, 0.62f);
+        Frames(30);
+        Assert.Equal(rest, left.position.y);
+        Place("Crate A", 80f, 0.5f);
         Frames(30);
         Assert.Equal(rest, left.position.y);
 
-        Place("Crate B", 80f, 0.5f);
+        Place("Crate B", 82f, 0.5f);
         Frames(100);
         Assert.Equal(rest - 1.25f, left.position.y, 3);
         Assert.Equal(rest + 1.25f, right.position.y, 3);
         Assert.Equal(left.Find("LineRenderEndVertical").position, Named("PulleyLeft").GetComponent<LineRenderer>().GetPosition(1));
         Assert.Equal(right.Find("LineRenderEndVertical").position, Named("PulleyRight").GetComponent<LineRenderer>().GetPosition(1));
 
-        Place("Crate B", 74f, 1.75f);
+        Place("Minion", 4f, 0.62f);
         Frames(100);
         Assert.Equal(rest, left.position.y, 3);
         Assert.Equal(rest, right.position.y, 3);
+
+        Place("Minion", 72f, 0.62f);
+        Place("MainCharacter", 71f, 0.6f);
+        Frames(45);
+        Assert.True(Minion.isAlly);
+        Assert.Equal(2f, left.GetComponent<ScalePlate>().weightOnTop);
     }
 
     [Fact]
@@ -102,5 +115,11 @@ public class PuzzleTests : Play
         Tap("Button - Resume");
         Frames(20);
         Assert.True(At("MainCharacter").x < start.x - 1f);
+
+        Place("Minion", 64f, 0.62f);
+        Frames(1);
+        Tap("Button - Pause");
+        Tap("Button - Resume");
+        Assert.False(Minion.isAlive);
     }
 }

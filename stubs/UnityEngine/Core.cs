@@ -345,11 +345,11 @@ namespace UnityEngine
             return current;
         }
 
-        internal bool IsInHierarchyOf(Transform other)
+        public bool IsChildOf(Transform parent)
         {
             for (Transform t = this; t != null; t = t.parentTransform)
             {
-                if (t == other) return true;
+                if (t == parent) return true;
             }
             return false;
         }

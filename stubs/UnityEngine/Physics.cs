@@ -259,7 +259,7 @@ namespace UnityEngine
                         foreach (Collider2D other in solids)
                         {
                             // A collider in the body's own hierarchy is either its own or carried.
-                            if (!other.transform.IsInHierarchyOf(body.transform) && !body.transform.IsInHierarchyOf(other.transform))
+                            if (!other.transform.IsChildOf(body.transform) && !body.transform.IsChildOf(other.transform))
                             {
                                 PushOut(body, own, other);
                             }
