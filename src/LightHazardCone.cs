@@ -36,12 +36,12 @@ public class LightHazardCone : MonoBehaviour
 
         // Each angle turns straight down about Z; positive angles go counterclockwise, so 30 gives
         // a ray down and to the right.
-        Vector2 centerRightRotDirection = (Vector2)(Quaternion.Euler(0, 0, centerRightRotAngle) * Vector2.down);
-        Vector2 centerLeftRotDirection = (Vector2)(Quaternion.Euler(0, 0, centerLeftRotAngle) * Vector2.down);
-        Vector2 endRightRotDirection = (Vector2)(Quaternion.Euler(0, 0, endRightRotAngle) * Vector2.down);
-        Vector2 endLeftRotDirection = (Vector2)(Quaternion.Euler(0, 0, endLeftRotAngle) * Vector2.down);
-        Vector2 endDiagonalRightToLeftDirection = (Vector2)(Quaternion.Euler(0, 0, endDiagonalRightToLeftAngle) * Vector2.down);
-        Vector2 endDiagonalLeftToRightDirection = (Vector2)(Quaternion.Euler(0, 0, endDiagonalLeftToRightAngle) * Vector2.down);
+        Vector2 centerRightRotDirection = Quaternion.Euler(0, 0, centerRightRotAngle) * Vector2.down;
+        Vector2 centerLeftRotDirection = Quaternion.Euler(0, 0, centerLeftRotAngle) * Vector2.down;
+        Vector2 endRightRotDirection = Quaternion.Euler(0, 0, endRightRotAngle) * Vector2.down;
+        Vector2 endLeftRotDirection = Quaternion.Euler(0, 0, endLeftRotAngle) * Vector2.down;
+        Vector2 endDiagonalRightToLeftDirection = Quaternion.Euler(0, 0, endDiagonalRightToLeftAngle) * Vector2.down;
+        Vector2 endDiagonalLeftToRightDirection = Quaternion.Euler(0, 0, endDiagonalLeftToRightAngle) * Vector2.down;
 
         // Each ray reports only the first collider, so anything in front of the vampire shields it
         // from that ray.

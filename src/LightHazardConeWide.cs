@@ -49,16 +49,16 @@ public class LightHazardConeWide : MonoBehaviour
 
         // Angles rotate straight down about Z; positive is counterclockwise, so an angle of 30
         // points down and to the right.
-        Vector2 centerRightRotDirectionA = (Vector2)(Quaternion.Euler(0, 0, centerRightRotAngleA) * Vector2.down);
-        Vector2 centerRightRotDirectionB = (Vector2)(Quaternion.Euler(0, 0, centerRightRotAngleB) * Vector2.down);
-        Vector2 centerRightRotDirectionC = (Vector2)(Quaternion.Euler(0, 0, centerRightRotAngleC) * Vector2.down);
-        Vector2 centerLeftRotDirectionA = (Vector2)(Quaternion.Euler(0, 0, centerLeftRotAngleA) * Vector2.down);
-        Vector2 centerLeftRotDirectionB = (Vector2)(Quaternion.Euler(0, 0, centerLeftRotAngleB) * Vector2.down);
-        Vector2 centerLeftRotDirectionC = (Vector2)(Quaternion.Euler(0, 0, centerLeftRotAngleC) * Vector2.down);
-        Vector2 leftEndRotDirectionEnd = (Vector2)(Quaternion.Euler(0, 0, leftEndRotAngleEnd) * Vector2.down);
-        Vector2 leftEndRotDirectionLeftToRightDiagonal = (Vector2)(Quaternion.Euler(0, 0, leftEndRotAngleLeftToRightDiagonal) * Vector2.down);
-        Vector2 rightEndRotDirectionEnd = (Vector2)(Quaternion.Euler(0, 0, rightEndRotAngleEnd) * Vector2.down);
-        Vector2 rightEndRotDirectionRightToLeftDiagonal = (Vector2)(Quaternion.Euler(0, 0, rightEndRotAngleRightToLeftDiagonal) * Vector2.down);
+        Vector2 centerRightRotDirectionA = Quaternion.Euler(0, 0, centerRightRotAngleA) * Vector2.down;
+        Vector2 centerRightRotDirectionB = Quaternion.Euler(0, 0, centerRightRotAngleB) * Vector2.down;
+        Vector2 centerRightRotDirectionC = Quaternion.Euler(0, 0, centerRightRotAngleC) * Vector2.down;
+        Vector2 centerLeftRotDirectionA = Quaternion.Euler(0, 0, centerLeftRotAngleA) * Vector2.down;
+        Vector2 centerLeftRotDirectionB = Quaternion.Euler(0, 0, centerLeftRotAngleB) * Vector2.down;
+        Vector2 centerLeftRotDirectionC = Quaternion.Euler(0, 0, centerLeftRotAngleC) * Vector2.down;
+        Vector2 leftEndRotDirectionEnd = Quaternion.Euler(0, 0, leftEndRotAngleEnd) * Vector2.down;
+        Vector2 leftEndRotDirectionLeftToRightDiagonal = Quaternion.Euler(0, 0, leftEndRotAngleLeftToRightDiagonal) * Vector2.down;
+        Vector2 rightEndRotDirectionEnd = Quaternion.Euler(0, 0, rightEndRotAngleEnd) * Vector2.down;
+        Vector2 rightEndRotDirectionRightToLeftDiagonal = Quaternion.Euler(0, 0, rightEndRotAngleRightToLeftDiagonal) * Vector2.down;
 
         // Each raycast stops at its first collider, so walls or objects in front of the vampire
         // block that ray.

@@ -118,7 +118,7 @@ public class MinionController : MonoBehaviour
         // at 0, so ground, ceiling and obstacle checks then hit nothing.
         for (int i = 0; i < groundLayer.Length; i++)
         {
-            groundLayerMask = (int) (groundLayerMask | groundLayer[i]);
+            groundLayerMask = groundLayerMask | groundLayer[i];
         }
     }
 
@@ -476,8 +476,8 @@ public class MinionController : MonoBehaviour
                 {
                     /* Otherwise, check about player's direction  */
                     Collider2D isObstacleInFrontToDropBoxResult2 = Physics2D.OverlapBox(
-                                                                    (Vector2)dropBoxCenterPos.position,
-                                                                    (hardCodedBoxColliderSize * 0.7f),
+                                                                    dropBoxCenterPos.position,
+                                                                    hardCodedBoxColliderSize * 0.7f,
                                                                     0f,
                                                                     LayerMask.GetMask("Character"));
 

@@ -124,7 +124,7 @@ public class PlayerController : MonoBehaviour
 
         for (int i = 0; i < groundLayer.Length; i++)
         {
-            groundLayerMask = (int) (groundLayerMask | groundLayer[i]);
+            groundLayerMask = groundLayerMask | groundLayer[i];
         }
 
         // Both coroutines run together: the coffin appears at 1.4 s, just before control returns
@@ -287,7 +287,7 @@ public class PlayerController : MonoBehaviour
                                                         0.2f,
                                                         LayerMask.GetMask("BoxBeforeLifted") | LayerMask.GetMask("BoxAfterLifted") | LayerMask.GetMask("Ground") | LayerMask.GetMask("MovingPlatform") | LayerMask.GetMask("SpikeHazard"));
 
-            Debug.DrawLine(rb2D.position - (Vector2)boxCollider.size * 0.5f * transform.localScale.x, rb2D.position + (Vector2)boxCollider.size * 0.5f * transform.localScale.x);
+            Debug.DrawLine(rb2D.position - boxCollider.size * 0.5f * transform.localScale.x, rb2D.position + boxCollider.size * 0.5f * transform.localScale.x);
 
 
 
@@ -306,7 +306,7 @@ public class PlayerController : MonoBehaviour
                 {
                     if (result.collider.gameObject.layer == LayerMask.NameToLayer("BoxBeforeLifted"))
                     {
-                        Debug.DrawLine(rb2D.position - (Vector2)boxCollider.size * 0.5f * transform.localScale.x, rb2D.position + (Vector2)boxCollider.size * 0.5f * transform.localScale.x, Color.red);
+                        Debug.DrawLine(rb2D.position - boxCollider.size * 0.5f * transform.localScale.x, rb2D.position + boxCollider.size * 0.5f * transform.localScale.x, Color.red);
                         Debug.Log("There is a box in front");
                         boxAtFront = result.collider.gameObject;
 
