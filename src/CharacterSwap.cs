@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Dynamic;
 using UnityEngine;
 using UnityEngine.UI;
 
