@@ -91,8 +91,8 @@ public class MainMenuUI : MonoBehaviour
         {
             // Unity reports load progress only up to 0.9 while activation is held back, so
             // dividing by 0.9 maps that range onto a full bar; 0.45 shows as 0.5.
-            float i = Mathf.Clamp01(operation.progress / 0.9f);
-            LoadingBarFill.fillAmount = i;
+            float progress = Mathf.Clamp01(operation.progress / 0.9f);
+            LoadingBarFill.fillAmount = progress;
             
             // Activation is allowed only once loading stalls at 0.9; without this, isDone never
             // becomes true and the loop never ends.

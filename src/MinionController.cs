@@ -23,7 +23,7 @@ public class MinionController : MonoBehaviour
 
     public float thrust = 700f;
 
-    public float maxHorizontalVelocity = 1f * 6.1f;
+    public float maxHorizontalVelocity = 6.1f;
 
     private bool isJumpButtonPressed;
 
@@ -379,8 +379,7 @@ public class MinionController : MonoBehaviour
 
             if (frontRayCastHitResults.Length != 0)
             {
-                int frontRayCastResultsLen = frontRayCastHitResults.Length;
-                Debug.Log(frontRayCastResultsLen.ToString() + " objects in front of the minion");
+                Debug.Log(frontRayCastHitResults.Length.ToString() + " objects in front of the minion");
                 // Space above the minion is checked against ground layers to decide whether a
                 // crate can be lifted there.
                 if (Physics2D.OverlapBox(holdingBoxCenterPos.position, new Vector2(hardCodedBoxColliderSize.x * 0.4f, hardCodedBoxColliderSize.y * 0.7f), 0f, groundLayerMask))
