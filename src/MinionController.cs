@@ -321,7 +321,7 @@ public class MinionController : MonoBehaviour
                             new Vector2(originalBoxCollider2DSize.x * Mathf.Abs(transform.localScale.x),
                                         originalBoxCollider2DSize.y * transform.localScale.y), 
                             0f, 
-                            new Vector2(0, -1), 
+                            Vector2.down, 
                             0.2f, 
                             groundLayerMask);
 

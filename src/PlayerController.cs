@@ -76,7 +76,7 @@ public class PlayerController : MonoBehaviour
 
     public Vector2 batDashVelocity = new Vector2(10f, 0f);
 
-    private Vector2 positionBeforeBatDash = new Vector2(0f, 0f);
+    private Vector2 positionBeforeBatDash = Vector2.zero;
 
     private bool isBatDashInCooldown;
 
@@ -226,7 +226,7 @@ public class PlayerController : MonoBehaviour
                                             new Vector2(boxCollider.size.x * Mathf.Abs(transform.localScale.x),
                                                         boxCollider.size.y * transform.localScale.y),
                                             0f,
-                                            new Vector2(0, -1),
+                                            Vector2.down,
                                             .2f, 
                                             groundLayerMask);
 
